@@ -31,7 +31,9 @@ public static class Program
             }
             else if (words.Length == 1 && GameScene.Buttons.Contains(words[0]))
             {
+                // A click lands within a frame, and the screen shows what that frame made of it.
                 Engine.Call(typeof(karakter).GetMethod(words[0]) != null ? scene.kr : scene.market, words[0]);
+                scene.Wait(GameScene.FrameTime);
             }
             else
             {
