@@ -22,6 +22,10 @@ public class GameScene
 
     // Lane i's x; the lanes are one unit apart across the track, whose walls stand at the outer lanes.
     public static float Lane(int i) => i - 2.5f;
+    public static float LaneOf(GameObject thing) => Mathf.Round(thing.transform.position.x + 2.5f);
+
+    // The live obstacles and coins.
+    static IEnumerable<GameObject> Dropped => Engine.objects.Where(o => o.tag == "engel" || o.tag == "para");
 
     static GameObject Place(string name, Vector3 position, bool shown = true)
     {
@@ -139,7 +143,7 @@ public class GameScene
             player.transform.position = at;
             body.velocity = Vector3.zero;
         }
-        foreach (var thing in Engine.objects.Where(o => o.tag == "engel" || o.tag == "para").ToList())
+        foreach (var thing in Dropped.ToList())
         {
             var position = thing.transform.position;
             var fall = thing.GetComponent<Rigidbody>();
@@ -160,8 +164,7 @@ public class GameScene
 
     public string Status()
     {
-        var live = Engine.objects.Where(o => o.tag == "engel" || o.tag == "para")
-            .Select(o => $"{o.tag} {Mathf.Round(o.transform.position.x + 2.5f)}@{o.transform.position.y:0.0}");
+        var live = Dropped.Select(o => $"{o.tag} {LaneOf(o)}@{o.transform.position.y:0.0}");
         return $"shown: {string.Join(" ", panels.Where(p => p.activeSelf).Select(p => p.name))} | "
             + string.Join(" ", texts.Select(t => $"{t.gameObject.name}=\"{t.text}\""))
             + $" | x={player.transform.position.x:0.00} | warned [{Lanes(spawner.ünlemler)}] coins [{Lanes(spawner.paraünlemler)}]"

@@ -19,7 +19,7 @@ public class JobTests
     // The lanes of the live objects with this tag that stand higher than the given height.
     static string Lanes(string tag, float above = 0) => string.Join(",", Engine.objects
         .Where(o => o.tag == tag && o.transform.position.y > above)
-        .Select(o => Mathf.Round(o.transform.position.x + 2.5f)).OrderBy(lane => lane));
+        .Select(GameScene.LaneOf).OrderBy(lane => lane));
 
     void DropOnPlayer(GameObject prefab, int lane)
     {
