@@ -127,8 +127,9 @@ public class karakter : MonoBehaviour
         spmngr.zaman = 0;
         spmngr.engelolusmasüresi = 2.6f;
         Öldü = false;
-        // Starts the self-rescheduling spawn loop; Öldü must already be false or engelat does
-        // nothing.
+        // Drops the previous run's pending waves, then starts the self-rescheduling spawn loop;
+        // Öldü must already be false or engelat does nothing.
+        spmngr.CancelInvoke();
         spmngr.engelat();
     }
 

@@ -179,15 +179,17 @@ namespace UnityEngine
             {
                 Engine.Call(this, methodName);
             }
-        });
+        }, this);
+
+        public void CancelInvoke() => Engine.timers.RemoveAll(t => t.owner == this);
     }
 
     public static class Engine
     {
         public static readonly List<GameObject> objects = new List<GameObject>();
-        static readonly List<(float due, Action action)> timers = new List<(float, Action)>();
+        internal static readonly List<(float due, Action action, object owner)> timers = new List<(float, Action, object)>();
 
-        public static void After(float seconds, Action action) => timers.Add((Time.time + seconds, action));
+        public static void After(float seconds, Action action, object owner = null) => timers.Add((Time.time + seconds, action, owner));
 
         public static void Call(object target, string methodName, params object[] args) =>
             target.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(target, args);

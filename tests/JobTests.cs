@@ -41,6 +41,10 @@ public class JobTests
         Assert.Equal((0f, 0, 0f, 2.6f), (s.kr.skor, s.kr.oyundankazanilanaltin, s.spawner.zaman, s.spawner.engelolusmasüresi));
         s.Wait(1.1f);
         Assert.Equal(2.55f, s.spawner.engelolusmasüresi, 3);
+        s.kr.pause();
+        s.kr.oyunabasla();
+        s.Wait(3);
+        Assert.Equal(2.55f, s.spawner.engelolusmasüresi, 3);
     }
 
     [Fact]
