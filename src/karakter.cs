@@ -35,7 +35,10 @@ public class karakter : MonoBehaviour
     {
         if (nesne.gameObject.tag == "engel")
         {
-            Death();
+            if (!Öldü)
+            {
+                Death();
+            }
            nesne.gameObject.GetComponent<EngelKod>().sil();
         }
 

@@ -136,6 +136,9 @@ public class JobTests
         DropOnPlayer(s.spawner.engeller[0], 2);
         s.Wait(1.5f);
         Assert.True(s.kr.GameOverPanel.activeSelf && s.kr.YüksekSkorYıldız.activeSelf);
+        DropOnPlayer(s.spawner.engeller[0], 2);
+        s.Wait(1.5f);
+        Assert.True(s.kr.YüksekSkorYıldız.activeSelf);
         Assert.Equal("Coins +: 0", s.kr.oyundankazanilanaltintxt.text);
         Assert.Equal("Score: 2", s.kr.skortxt.text);
         Assert.Equal("Highscore: 2", s.kr.yüksekskortxt.text);
