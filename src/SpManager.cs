@@ -38,8 +38,8 @@ public class SpManager : MonoBehaviour
         if(!kr.AnaMenüBool && !kr.Öldü)
         {
             // Elapsed run time drives how many lanes get obstacles in engelat.
-            zaman += 1 * Time.deltaTime;
-            skortxt.text = string.Empty + Mathf.Round(kr.skor).ToString();
+            zaman += Time.deltaTime;
+            skortxt.text = Mathf.Round(kr.skor).ToString();
         }
     }
 

@@ -84,8 +84,7 @@ public class karakter : MonoBehaviour
         {
             // Score rate grows as the spawn interval shrinks: 5 - 2.6 gives 2.4 points per second
             // at start, and 5 - 1.45 gives about 3.55 at the fastest.
-            float sayi = 5 - spmngr.engelolusmasüresi;
-            skor += 1 * sayi * Time.deltaTime;       
+            skor += (5 - spmngr.engelolusmasüresi) * Time.deltaTime;
         } 
     }
 
