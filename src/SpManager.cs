@@ -141,11 +141,11 @@ public class SpManager : MonoBehaviour
                 hangengeloluscak = Random.Range(0, engeller.Length);
                 // A fresh prefab is picked for each lane, so the earlier choice in engelat is not
                 // used here.
-                Instantiate(engeller[hangengeloluscak], SpanwPoint[i].position, engeller[hangengeloluscak].gameObject.transform.rotation);
+                Instantiate(engeller[hangengeloluscak], SpanwPoint[i].position, engeller[hangengeloluscak].transform.rotation);
             }
             else if(kacengel[i] == 0 && paraolasılıgı >= 9)
             {
-                Instantiate(paraObje, SpanwPoint[i].position, paraObje.gameObject.transform.rotation);
+                Instantiate(paraObje, SpanwPoint[i].position, paraObje.transform.rotation);
             }
         } 
     }

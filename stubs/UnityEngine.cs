@@ -116,7 +116,6 @@ namespace UnityEngine
         public bool activeSelf { get; private set; } = true;
         public readonly List<Component> components = new List<Component>();
         public Transform transform => (Transform)components[0];
-        public GameObject gameObject => this;
 
         public GameObject(string name)
         {
