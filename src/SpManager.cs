@@ -79,7 +79,7 @@ public class SpManager : MonoBehaviour
             {
                 // Picks a random lane for each unmarked slot, so a free lane may be overwritten
                 // with 1 and the obstacle count varies.
-                if (kacengel[i] == 0 && kacengel[i] != 2)
+                if (kacengel[i] == 0)
                 {
                     int yer = Random.Range(0, kacengel.Length);
                     kacengel[yer] = 1;
